@@ -12,12 +12,12 @@ namespace ExtUtils
 		public static void AcceptInvalidSsl()
 		{
 			Log.Add("  set ServerCertificateValidationCallback to accept invalid SSL");
-			System.Net.ServicePointManager.ServerCertificateValidationCallback += (o, c, i, t) => { return true; };
+			System.Net.ServicePointManager.ServerCertificateValidationCallback = (o, c, i, t) => { return true; };
 		}
 		public static void AskIfInvalidSsl()
 		{
 			Log.Add("  set ServerCertificateValidationCallback to ask if invalid SSL");
-			System.Net.ServicePointManager.ServerCertificateValidationCallback += (o, c, i, t) =>
+			System.Net.ServicePointManager.ServerCertificateValidationCallback = (o, c, i, t) =>
 			{
 				if (t == System.Net.Security.SslPolicyErrors.None)
 					return true;

@@ -45,6 +45,7 @@ namespace ExtUtils.Tests
     public void SslBehaviourAcceptsInvalidCertificate()
     {
       ServicePointManager.ServerCertificateValidationCallback = null;
+      SslBehaviour.AskIfInvalidSsl();
       SslBehaviour.AcceptInvalidSsl();
       Assert.True(Validate(null, SslPolicyErrors.RemoteCertificateChainErrors));
     }
@@ -61,7 +62,9 @@ namespace ExtUtils.Tests
     public void SslBehaviourPassesValidCertificateWithoutAsking()
     {
       ServicePointManager.ServerCertificateValidationCallback = null;
+      SslBehaviour.AcceptInvalidSsl();
       SslBehaviour.AskIfInvalidSsl();
+      Assert.Equal(1, CallbackCount());
       Assert.True(Validate(knownSerial, SslPolicyErrors.None));
     }
 
