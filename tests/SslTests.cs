@@ -44,7 +44,6 @@ namespace ExtUtils.Tests
     [Fact]
     public void SslBehaviourAcceptsInvalidCertificate()
     {
-      ServicePointManager.ServerCertificateValidationCallback = null;
       SslBehaviour.AskIfInvalidSsl();
       SslBehaviour.AcceptInvalidSsl();
       Assert.True(Validate(null, SslPolicyErrors.RemoteCertificateChainErrors));
@@ -61,7 +60,6 @@ namespace ExtUtils.Tests
     [Fact]
     public void SslBehaviourPassesValidCertificateWithoutAsking()
     {
-      ServicePointManager.ServerCertificateValidationCallback = null;
       SslBehaviour.AcceptInvalidSsl();
       SslBehaviour.AskIfInvalidSsl();
       Assert.Equal(1, CallbackCount());
