@@ -10,23 +10,23 @@ namespace ExtUtils
     public static string Convert(string hex)
     {
       int[]
-       c = { 0 }, //var for overall result. standard init for BigDec
-       e = IntToDec(1), //var to represent order start value 16^0==1
-       i = IntToDec(16); //var to represent what to multiply inc with due to hexadecimal base
+       result = { 0 }, //var for overall result. standard init for BigDec
+       order = IntToDec(1), //var to represent order start value 16^0==1
+       hexBase = IntToDec(16); //var to represent what to multiply order with due to hexadecimal base
 
       for (int l = 0; l < hex.Length; l++)
       {
-        int[] m = IntToDec(HexCharToDec(hex[hex.Length - 1 - l])); //digit values to add
-        int[] n = MulDec(e, m); //actually our value to ad to result: e*m
-        c = AddDec(c, n);
-        e = MulDec(e, i);
+        int[] digit = IntToDec(HexCharToDec(hex[hex.Length - 1 - l])); //digit values to add
+        int[] value = MulDec(order, digit); //actually our value to ad to result: order*digit
+        result = AddDec(result, value);
+        order = MulDec(order, hexBase);
       } //repeat for all digits in hexadecimal string
-      string k = "";
-      for (int l = 0; l < c.Length; l++)
+      string dec = "";
+      for (int l = 0; l < result.Length; l++)
       {
-        k = c[l] + k;
+        dec = result[l] + dec;
       }
-      return k;
+      return dec;
     }
 
     //converts hexadecimal digit to corresponding integer
@@ -42,72 +42,72 @@ namespace ExtUtils
     //removes leading zeros from a BigDec (mid-string ones work for no calculation)
     private static int[] DropLeadingZeroes(int[] _a)
     {
-      int j = _a.Length;
-      while (j > 1 && (_a[j - 1]) == 0)
-        j--; //trailing zeroes in little endian!
+      int length = _a.Length;
+      while (length > 1 && (_a[length - 1]) == 0)
+        length--; //trailing zeroes in little endian!
 
 
 
-      int[] k = new int[j]; //init new output BigDec
-      for (int i = 0; i < j; i++)
+      int[] result = new int[length]; //init new output BigDec
+      for (int i = 0; i < length; i++)
       {
-        k[i] = _a[i];
+        result[i] = _a[i];
       }
-      return k;
+      return result;
     }
 
     //adds two BigDecs (also carries over)
     private static int[] AddDec(int[] _a, int[] _b)
     {
-      int j = Math.Max(_a.Length, _b.Length) + 1; //init loop and result var length
+      int length = Math.Max(_a.Length, _b.Length) + 1; //init loop and result var length
 
-      int[] k = new int[j];
-      int i = 0;
-      for (int l = 0; l < j; l++)
+      int[] result = new int[length];
+      int carry = 0;
+      for (int l = 0; l < length; l++)
       {
-        int m = ((l < _a.Length ? _a[l] : 0) + (l < _b.Length ? _b[l] : 0) + i);
-        i = 0;
-        if (m >= 10)
+        int digit = ((l < _a.Length ? _a[l] : 0) + (l < _b.Length ? _b[l] : 0) + carry);
+        carry = 0;
+        if (digit >= 10)
         {
-          int n = m % 10;
+          int units = digit % 10;
 
-          i = (m - n) / 10; //carry
-          m = n;
+          carry = (digit - units) / 10;
+          digit = units;
         }
-        k[l] = m;
+        result[l] = digit;
       }
 
-      return DropLeadingZeroes(k);
+      return DropLeadingZeroes(result);
     }
 
 
-    private static int[] Mul10Dec(int[] _a, int m)
+    private static int[] Mul10Dec(int[] _a, int power)
     {
-      int[] k = new int[_a.Length + m];
-      for (int i = 0; i < m; i++)
+      int[] result = new int[_a.Length + power];
+      for (int i = 0; i < power; i++)
       {
-        k[i] = 0;
+        result[i] = 0;
       }
 
       for (int i = 0; i < _a.Length; i++)
       {
-        k[i + m] = _a[i];
+        result[i + power] = _a[i];
       }
 
-      return DropLeadingZeroes(k);
+      return DropLeadingZeroes(result);
     }
 
     //converts an integer to a BigDec
     private static int[] IntToDec(int _a)
     {
-      int[] j = new int[5];
-      for (int i = 0; i < j.Length; i++)
+      int[] digits = new int[5];
+      for (int i = 0; i < digits.Length; i++)
       {
-        j[i] = (_a % 10);
-        _a = (_a - j[i]) / 10;
+        digits[i] = (_a % 10);
+        _a = (_a - digits[i]) / 10;
       }
 
-      return DropLeadingZeroes(j);
+      return DropLeadingZeroes(digits);
     }
 
     //multiplies 2 BigDecs. 
@@ -115,38 +115,38 @@ namespace ExtUtils
     //avoid wasted CPU cycles through iterations that lead to nothing
     private static int[] MulDec(int[] _a, int[] _b)
     {
-      int j = _a.Length + _b.Length;
-      int[] k = new int[j];
-      for (int i = 0; i < j; i++)
+      int length = _a.Length + _b.Length;
+      int[] result = new int[length];
+      for (int i = 0; i < length; i++)
       {
-        k[i] = 0;
+        result[i] = 0;
       }
 
       for (int i = 0; i < _b.Length; i++)
       {
-        int l = _b[i];
-        int[] m = new int[_a.Length + 1];
-        int n = 0;
+        int factor = _b[i];
+        int[] product = new int[_a.Length + 1];
+        int carry = 0;
         for (int o = 0; o < _a.Length + 1; o++)
         {
-          int p = ((o < _a.Length ? _a[o] : 0) * l + n);
-          n = 0;
-          if (p >= 10)
+          int digit = ((o < _a.Length ? _a[o] : 0) * factor + carry);
+          carry = 0;
+          if (digit >= 10)
           {
-            int q = p % 10;
+            int units = digit % 10;
 
-            n = (p - q) / 10; //carry
-            p = q;
+            carry = (digit - units) / 10;
+            digit = units;
           }
-          m[o] = p;
+          product[o] = digit;
         }
 
-        m = Mul10Dec(m, i);
-        k = AddDec(k, m);
+        product = Mul10Dec(product, i);
+        result = AddDec(result, product);
 
       }
 
-      return DropLeadingZeroes(k);
+      return DropLeadingZeroes(result);
     }
 
   }
