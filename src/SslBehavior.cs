@@ -49,13 +49,13 @@ namespace ExtUtils
 
     private static Mode mode = Mode.None;
 
-    private static RemoteCertificateValidationCallback acceptInvalidSsl = delegate (object o, X509Certificate c, X509Chain i,
-                                                                                    System.Net.Security.SslPolicyErrors t)
+    private static RemoteCertificateValidationCallback acceptInvalidSsl = delegate (object sender, X509Certificate certificate, X509Chain chain,
+                                                                                    SslPolicyErrors sslPolicyErrors)
     { return true; };
     private static RemoteCertificateValidationCallback askIfInvalidSsl = AskIfInvalidSsl;
 
-    private static bool AskIfInvalidSsl(object o, X509Certificate certificate, X509Chain chain,
-        System.Net.Security.SslPolicyErrors sslPolicyErrors)
+    private static bool AskIfInvalidSsl(object sender, X509Certificate certificate, X509Chain chain,
+        SslPolicyErrors sslPolicyErrors)
     {
 
       if (sslPolicyErrors == SslPolicyErrors.None)
@@ -80,7 +80,7 @@ namespace ExtUtils
       }
 
       string hostInfo = "<Nieznany serwer>";
-      WebRequest wr = o as WebRequest;
+      WebRequest wr = sender as WebRequest;
       if (wr != null) hostInfo = wr.RequestUri.Host;
       string message = "Połączenie z serwerem (" + hostInfo + ") nie jest bezpieczne "
                        + "(powód: " + sslPolicyErrors.ToString() + ").\n\n"
